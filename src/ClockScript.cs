@@ -1,0 +1,77 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+
+public class ClockScript : MonoBehaviour
+{
+    /// <summary>
+    /// Written every tick as hour, minute tens, minute units and phase, such as "7:05AM".
+    /// </summary>
+    [HideInInspector]
+    public string actualtime = "7:00AM";
+
+    private int Digits1 = 7;
+
+    private int Digits2;
+
+    private int Digits3;
+
+    private string Phase = "AM";
+
+    [SerializeField]private TextMeshProUGUI ClockText;
+
+    [SerializeField] private StudentScriptByCalbeTra[] allroutines;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        refreshclock();
+
+        StartCoroutine("delay");
+    }
+
+    private void refreshclock()
+    {
+        // The carries run from minute units up to hours. Ten ticks past 7:09 gives 7:10, and a
+        // tick at 12:59 gives 1:00PM.
+        if (Digits3 > 9)
+        {
+            Digits2++;
+            Digits3 = 0;
+        }
+        if (Digits2 > 5)
+        {
+            Digits2 = 0;
+            Digits1++;
+            Digits3 = 0;
+        }
+        if (Digits1 > 12)
+        {
+            Digits1 = 1;
+            Digits3 = 0;
+            Digits2 = 0;
+            Phase = "PM";
+        }
+
+        actualtime = Digits1.ToString() + ":" + Digits2.ToString() + Digits3.ToString() + Phase;
+        ClockText.text = Digits1.ToString() + ":" + Digits2.ToString() + Digits3.ToString() + Phase;
+
+        // Every student routine is checked once per in-game minute, and also once at start.
+        foreach (StudentScriptByCalbeTra x in allroutines)
+        {
+            x.CheckMondayWeekDestination1();
+        }
+    }
+    private IEnumerator delay()
+    {
+        // Scaled time is used, so the debug time scale speeds the clock up too. 12 real seconds at
+        // scale 1 is one in-game minute.
+        yield return new WaitForSeconds(12);
+        Digits3++;
+        refreshclock();
+
+        // Each run starts the next one, so only one tick loop is active.
+        StartCoroutine("delay");
+    }
+}
