@@ -86,7 +86,7 @@ public class AttackScript : MonoBehaviour
         PlayerAnim.CrossFade(PlayerStealth);
         StealthSFX.Play();
         NpcAnim.CrossFade(NpcStealth);
-        yield return new WaitForSeconds(FrontAttackTimer);
+        yield return new WaitForSeconds(StealthAttackTimer);
         NpcBloodEmitter.gameObject.SetActive(true);
         PlayerBloodEmitter.gameObject.SetActive(true);
         // The ragdoll takes over only after the clips have played for the timer. Player control

@@ -270,7 +270,7 @@ public class StudentScriptByCalbeTra : MonoBehaviour
             }
         }
 
-        if(Clock.actualtime == "13:00AM") //For 13:00
+        if(Clock.actualtime == "1:00PM") //For 1PM
         {
             switch(myinfo.ID)
             {
