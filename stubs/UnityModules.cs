@@ -23,8 +23,9 @@ namespace UnityEngine.AI
         void Update()
         {
             var toTarget = destination - transform.position;
-            moving = toTarget.magnitude > speed * Time.deltaTime ? toTarget.normalized * speed : Vector3.zero;
-            transform.position = moving == Vector3.zero ? destination : transform.position + moving * Time.deltaTime;
+            bool arrives = toTarget.magnitude <= speed * Time.deltaTime;
+            moving = arrives ? Vector3.zero : toTarget.normalized * speed;
+            transform.position = arrives ? destination : transform.position + moving * Time.deltaTime;
         }
     }
 }
