@@ -14,7 +14,6 @@ using UnityEngine.UI;
 /// </summary>
 public class SchoolScene
 {
-    public const float FrameStep = 1 / 60f;
     public readonly GameObject Player, Weapon, Panel;
     public readonly PlayerScriptByWelrerio Movement;
     public readonly Animation PlayerAnim;
@@ -185,7 +184,7 @@ public class SchoolScene
         if (words[0] == "sanity")
         {
             Sanity.sanitynumber = int.Parse(words[1]);
-            Engine.Frame(FrameStep);
+            Engine.Frame();
             return;
         }
         int frames = 1;
@@ -196,10 +195,10 @@ public class SchoolScene
             else keys.Add(Enum.Parse<KeyCode>(word, true));
         }
         Input.held.UnionWith(keys);
-        for (int i = 0; i < frames; i++) Engine.Frame(FrameStep);
+        for (int i = 0; i < frames; i++) Engine.Frame();
         if (keys.Count == 0) return;
         Input.held.Clear();
-        Engine.Frame(FrameStep);
+        Engine.Frame();
     }
 
     public static string Playing(Animation animation) =>
