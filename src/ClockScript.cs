@@ -11,11 +11,11 @@ public class ClockScript : MonoBehaviour
     [HideInInspector]
     public string actualtime = "7:00AM";
 
-    private int Digits1 = 7;
+    private int Hour = 7;
 
-    private int Digits2;
+    private int MinuteTens;
 
-    private int Digits3;
+    private int MinuteUnits;
 
     private string Phase = "AM";
 
@@ -35,27 +35,27 @@ public class ClockScript : MonoBehaviour
     {
         // The carries run from minute units up to hours. Ten ticks past 7:09 gives 7:10, and a
         // tick at 12:59 gives 1:00PM.
-        if (Digits3 > 9)
+        if (MinuteUnits > 9)
         {
-            Digits2++;
-            Digits3 = 0;
+            MinuteTens++;
+            MinuteUnits = 0;
         }
-        if (Digits2 > 5)
+        if (MinuteTens > 5)
         {
-            Digits2 = 0;
-            Digits1++;
-            Digits3 = 0;
+            MinuteTens = 0;
+            Hour++;
+            MinuteUnits = 0;
         }
-        if (Digits1 > 12)
+        if (Hour > 12)
         {
-            Digits1 = 1;
-            Digits3 = 0;
-            Digits2 = 0;
+            Hour = 1;
+            MinuteUnits = 0;
+            MinuteTens = 0;
             Phase = "PM";
         }
 
-        actualtime = Digits1.ToString() + ":" + Digits2.ToString() + Digits3.ToString() + Phase;
-        ClockText.text = Digits1.ToString() + ":" + Digits2.ToString() + Digits3.ToString() + Phase;
+        actualtime = Hour.ToString() + ":" + MinuteTens.ToString() + MinuteUnits.ToString() + Phase;
+        ClockText.text = Hour.ToString() + ":" + MinuteTens.ToString() + MinuteUnits.ToString() + Phase;
 
         // Every student routine is checked once per in-game minute, and also once at start.
         foreach (StudentScriptByCalbeTra x in allroutines)
@@ -68,7 +68,7 @@ public class ClockScript : MonoBehaviour
         // Scaled time is used, so the debug time scale speeds the clock up too. 12 real seconds at
         // scale 1 is one in-game minute.
         yield return new WaitForSeconds(12);
-        Digits3++;
+        MinuteUnits++;
         refreshclock();
 
         // Each run starts the next one, so only one tick loop is active.
