@@ -147,8 +147,7 @@ public class AttackScript : MonoBehaviour
             CanKill = true;
         }
         // Counts as behind when the player lies within 45° of this object's backward direction.
-        // Vector3.Angle already returns 0 to 180.
-        if(Mathf.Abs(Vector3.Angle(-transform.forward, Yandere.position - transform.position)) <= 45)
+        if(Vector3.Angle(-transform.forward, Yandere.position - transform.position) <= 45)
         {
             BehindPlayer = true;
         }

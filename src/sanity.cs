@@ -75,7 +75,7 @@ public class sanity : MonoBehaviour
              leftarm.transform.localRotation = Quaternion.Euler(0, 0, armsrotation);
 
              // The right arm takes the opposite angle, mirroring the left.
-             rightarm.transform.localRotation = Quaternion.Euler(0,0, armsrotation / -1);
+             rightarm.transform.localRotation = Quaternion.Euler(0,0, -armsrotation);
         }
 
         // At 40 or less the head takes twitch. It is 0 most of the time, so the head mostly snaps
