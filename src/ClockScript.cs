@@ -33,8 +33,8 @@ public class ClockScript : MonoBehaviour
 
     private void refreshclock()
     {
-        // The carries run from minute units up to hours. Ten ticks past 7:09 gives 7:10, and a
-        // tick at 12:59 gives 1:00PM.
+        // The carries run from minute units up to hours. A tick at 7:09 gives 7:10, and a tick at
+        // 12:59 gives 1:00PM.
         if (MinuteUnits > 9)
         {
             MinuteTens++;
