@@ -55,7 +55,7 @@ public class ClockScript : MonoBehaviour
         }
 
         actualtime = Hour.ToString() + ":" + MinuteTens.ToString() + MinuteUnits.ToString() + Phase;
-        ClockText.text = Hour.ToString() + ":" + MinuteTens.ToString() + MinuteUnits.ToString() + Phase;
+        ClockText.text = actualtime;
 
         // Every student routine is checked once per in-game minute, and also once at start.
         foreach (StudentScriptByCalbeTra x in allroutines)
