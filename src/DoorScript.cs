@@ -58,7 +58,7 @@ public class DoorScript : MonoBehaviour
         // Each frame covers the fraction openSpeed × deltaTime of the remaining angle, which slows
         // as the door nears the target. With openSpeed 2 at 60 fps that is about 3.3% per frame,
         // and the loop ends within 0.1°. An openSpeed of 0 never finishes.
-        while (Mathf.Abs(currentAngle - openAngle) > 0.1f)
+        while (Mathf.Abs(Mathf.DeltaAngle(currentAngle, openAngle)) > 0.1f)
         {
             currentAngle = Mathf.LerpAngle(currentAngle, openAngle, openSpeed * Time.deltaTime);
             transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, currentAngle, transform.localEulerAngles.z);
@@ -73,7 +73,7 @@ public class DoorScript : MonoBehaviour
         float currentAngle = transform.localEulerAngles.y;
 
         // This mirrors the opening loop, easing toward closeAngle at the same openSpeed.
-        while (Mathf.Abs(currentAngle - closeAngle) > 0.1f)
+        while (Mathf.Abs(Mathf.DeltaAngle(currentAngle, closeAngle)) > 0.1f)
         {
             currentAngle = Mathf.LerpAngle(currentAngle, closeAngle, openSpeed * Time.deltaTime);
             transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, currentAngle, transform.localEulerAngles.z);

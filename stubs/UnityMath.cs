@@ -103,13 +103,15 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
 
-        /// <summary>Lerps the shortest way round, with t clamped to 0 to 1.</summary>
-        public static float LerpAngle(float a, float b, float t)
+        /// <summary>The shortest turn from current to target, in -180 to 180.</summary>
+        public static float DeltaAngle(float current, float target)
         {
-            float delta = ((b - a) % 360 + 360) % 360;
-            if (delta > 180) delta -= 360;
-            return a + delta * Math.Clamp(t, 0, 1);
+            float delta = ((target - current) % 360 + 360) % 360;
+            return delta > 180 ? delta - 360 : delta;
         }
+
+        /// <summary>Lerps the shortest way round, with t clamped to 0 to 1.</summary>
+        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Math.Clamp(t, 0, 1);
     }
 
     public static class Random

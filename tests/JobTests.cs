@@ -159,6 +159,12 @@ public class JobTests
         scene.Run("x300");
         Assert.False(scene.Door.isOpen);
         Assert.InRange(scene.Door.transform.localEulerAngles.y, 0, 0.1f);
+        scene.Door.openAngle = -90;
+        scene.Run("E");
+        scene.Run("x300");
+        scene.Run("E");
+        scene.Run("x300");
+        Assert.False(scene.Door.isOpen);
         scene.Run("A x140");
         Assert.Equal(0, scene.Door.transform.childCount);
     }
