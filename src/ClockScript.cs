@@ -33,8 +33,8 @@ public class ClockScript : MonoBehaviour
 
     private void refreshclock()
     {
-        // The carries run from minute units up to hours. A tick at 7:09 gives 7:10, and a tick at
-        // 12:59 gives 1:00PM.
+        // The carries run from minute units up to hours. A tick at 7:09 gives 7:10, a tick at
+        // 11:59AM gives 12:00PM, and a tick at 12:59PM gives 1:00PM.
         if (MinuteUnits > 9)
         {
             MinuteTens++;
@@ -45,13 +45,16 @@ public class ClockScript : MonoBehaviour
             MinuteTens = 0;
             Hour++;
             MinuteUnits = 0;
+            if (Hour == 12)
+            {
+                Phase = Phase == "AM" ? "PM" : "AM";
+            }
         }
         if (Hour > 12)
         {
             Hour = 1;
             MinuteUnits = 0;
             MinuteTens = 0;
-            Phase = "PM";
         }
 
         actualtime = Hour.ToString() + ":" + MinuteTens.ToString() + MinuteUnits.ToString() + Phase;

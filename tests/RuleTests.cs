@@ -9,19 +9,21 @@ public class RuleTests
     readonly SchoolScene scene = new SchoolScene();
 
     [Fact]
-    public void ClockCarriesMinutesIntoHoursAndSwitchesToPmAfterTwelveFiftyNine()
+    public void ClockCarriesMinutesIntoHoursAndSwitchesPhaseAtTwelve()
     {
         for (int i = 0; i < 8; i++) scene.Run("Equals");
         var shown = new List<string>();
-        while (scene.ClockText.text != "1:01PM")
+        while (shown.Count < 18 * 60 + 2)
         {
             scene.Run("x1");
             if (shown.Count == 0 || shown[^1] != scene.ClockText.text) shown.Add(scene.ClockText.text);
         }
-        Assert.Equal(6 * 60 + 2, shown.Count);
+        Assert.Equal("1:01AM", shown[^1]);
         Assert.Equal(shown.IndexOf("7:59AM") + 1, shown.IndexOf("8:00AM"));
         Assert.Equal(shown.IndexOf("7:09AM") + 1, shown.IndexOf("7:10AM"));
-        Assert.Equal(shown.IndexOf("12:59AM") + 1, shown.IndexOf("1:00PM"));
+        Assert.Equal(shown.IndexOf("11:59AM") + 1, shown.IndexOf("12:00PM"));
+        Assert.Equal(shown.IndexOf("12:59PM") + 1, shown.IndexOf("1:00PM"));
+        Assert.Equal(shown.IndexOf("11:59PM") + 1, shown.IndexOf("12:00AM"));
     }
 
     [Fact]
