@@ -54,6 +54,7 @@ public class StudentPathfinding: MonoBehaviour
         if (NpcAgent == null)
         {
             Debug.LogError("This npc doesn't have a navmeshagent component! please attach one to it.");
+            return;
         }
         // The destination is set only once, so moving Destination later does not move the agent's
         // path.

@@ -171,7 +171,7 @@ public class StudentScriptByCalbeTra : MonoBehaviour
             if(Action == false)
             {
                 myanimation.CrossFade(IdleAnimationName);
-                transform.localEulerAngles = new Vector3(transform.rotation.x, targetrotation, transform.rotation.z);
+                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, targetrotation, transform.localEulerAngles.z);
             }
             else
             {
